@@ -170,7 +170,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var root = original as GameObject ?? ((Component)(Object)original).gameObject;
             CopyTree(root.transform, null, map).name = root.name + "(Clone)";
-            foreach (var (from, to) in map.Where(p => p.Key is Component && p.Key is not Transform).ToArray())
+            foreach (var (from, to) in map.Where(p => p.Key is Component && p.Key is not Transform))
             {
                 for (var type = from.GetType(); type != typeof(Component); type = type.BaseType)
                 {
