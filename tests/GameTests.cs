@@ -167,6 +167,17 @@ public class GameTests
     public void UsingUpTheCardsWinsAndLosingAHeroLoses()
     {
         Assert.Contains("end panel: happy end", Play("Weapon", "start", "guide", "card 0", "card 0"));
+        // The game ends with the hero: a counter that kills it is not followed by a strike, and
+        // no move is taken after.
+        foreach (var level in new[] { "Counter", "Monster" })
+        {
+            Play(level, "start", "guide");
+            Game.Heroes[0].HealthValue = 1;
+            var lost = Do("card 0", "card 0");
+            Assert.Contains("end panel: bad end", lost);
+            Assert.Equal(lost, Do("card 0", "card 0"));
+        }
+        Assert.Equal(3, Regex.Matches(_output.ToString(), "sound: CardAttack").Count);
         foreach (var level in new[] { "Counter Counter Counter Counter", "Monster Monster Monster Monster Monster" })
         {
             var screen = Play(level, "start", "guide");

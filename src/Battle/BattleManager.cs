@@ -127,7 +127,7 @@ namespace GameMain.Battle
             if (isFeedingBack)
             {
                 // Input stays off while the move animates. RoundBegin turns it back on, and that
-                // never happens once the game is won.
+                // never happens once the game is won or lost.
                 foreach (var hero in _heroes)
                 {
                     hero.OnClick.RemoveListener(OnPlayerSelect);
@@ -355,6 +355,9 @@ namespace GameMain.Battle
                     (hero as HeroCard).transform.parent = null;
                     Destroy((hero as HeroCard).gameObject);
                     ShowEndPanel(false);
+                    // The game is over: no strike back, no new round.
+                    (card as Card).UpdateDisplayData();
+                    yield break;
                 }
             }
             //更新显示
@@ -431,6 +434,7 @@ namespace GameMain.Battle
                 (hero as Card).transform.parent = null;
                 Destroy((hero as Card).gameObject);
                 ShowEndPanel(false);
+                yield break;
             }
             RoundSettle();
         }

@@ -24,8 +24,8 @@ namespace GameMain.Battle
 
         public Buff()
         {
-            // A Buff can only be built while a BattleManager exists. The listener is never
-            // removed.
+            // A Buff can only be built while a BattleManager exists. The listener is removed at
+            // the first round end that finds the buff without an owner.
             BattleManager.Instance.RoundEndUpEvent.AddListener(OnRoundEnd);
         }
 
@@ -37,6 +37,10 @@ namespace GameMain.Battle
             if (_roundLeft <= 0 && _owner != null)//回合总数结算
             {
                 _owner.RemoveBuff(this);
+            }
+            if (_owner == null)
+            {
+                BattleManager.Instance.RoundEndUpEvent.RemoveListener(OnRoundEnd);
             }
         }
     }
