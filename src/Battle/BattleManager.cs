@@ -155,23 +155,23 @@ namespace GameMain.Battle
             // Same card: flip its row at the same slot over 0.8 seconds.
             if (card1 != null && card1 == card2)
             {
-                bool Floating = card1.Floating;
-                int tempInt = card1.Pivot.GetSiblingIndex();
+                bool wasFloating = card1.Floating;
+                int slotIndex = card1.Pivot.GetSiblingIndex();
                 //设置新属性
                 card1.Floating = !card1.Floating;
                 //移动I
-                if (Floating)       //已和下层交换
+                if (wasFloating)    //已和下层交换
                 {
                     card1.SetTriggerForBubble("Break");
                     AudioManager.Instance.PlayBubbleBroken();
                     // time may stop short of 0.8, so the position is snapped after the loop.
                     while (time < 0.8f)
                     {
-                        (card1 as Card).transform.position = Vector3.Lerp(_cardPivots.GetChild(1).GetChild(tempInt).position, _cardPivots.GetChild(2).GetChild(tempInt).position, time / 0.8f);
+                        (card1 as Card).transform.position = Vector3.Lerp(_cardPivots.GetChild(1).GetChild(slotIndex).position, _cardPivots.GetChild(2).GetChild(slotIndex).position, time / 0.8f);
                         time += Time.deltaTime;
                         yield return null;
                     }
-                    (card1 as Card).transform.position = _cardPivots.GetChild(2).GetChild(tempInt).position;
+                    (card1 as Card).transform.position = _cardPivots.GetChild(2).GetChild(slotIndex).position;
                 }
                 else                //未和下层交换
                 {
@@ -179,11 +179,11 @@ namespace GameMain.Battle
                     AudioManager.Instance.PlayBubbleAppear();
                     while (time < 0.8f)
                     {
-                        (card1 as Card).transform.position = Vector3.Lerp(_cardPivots.GetChild(2).GetChild(tempInt).position, _cardPivots.GetChild(1).GetChild(tempInt).position, time / 0.8f);
+                        (card1 as Card).transform.position = Vector3.Lerp(_cardPivots.GetChild(2).GetChild(slotIndex).position, _cardPivots.GetChild(1).GetChild(slotIndex).position, time / 0.8f);
                         time += Time.deltaTime;
                         yield return null;
                     }
-                    (card1 as Card).transform.position = _cardPivots.GetChild(1).GetChild(tempInt).position;
+                    (card1 as Card).transform.position = _cardPivots.GetChild(1).GetChild(slotIndex).position;
                 }
             }
             else
@@ -236,9 +236,9 @@ namespace GameMain.Battle
                 }
             }
             //实现III
-            foreach (var ccar in _listContainer.GetComponentsInChildren<Card>())
+            foreach (var card in _listContainer.GetComponentsInChildren<Card>())
             {
-                (ccar as Card).transform.SetSiblingIndex(ccar.Pivot.GetSiblingIndex());
+                card.transform.SetSiblingIndex(card.Pivot.GetSiblingIndex());
             }
             RoundCharge();
         }
@@ -352,8 +352,8 @@ namespace GameMain.Battle
                 if (hero.HealthValue <= 0)
                 {
                     //玩家没有获胜条件了，游戏结束，玩家输了
-                    (hero as HeroCard).transform.parent = null;
-                    Destroy((hero as HeroCard).gameObject);
+                    hero.transform.parent = null;
+                    Destroy(hero.gameObject);
                     ShowEndPanel(false);
                     // The game is over: no strike back, no new round.
                     (card as Card).UpdateDisplayData();
@@ -552,21 +552,21 @@ namespace GameMain.Battle
         /// 仅设置属性，不执行游戏对象的转移。（一般为关卡初始化生产后的属性设置）
         /// </summary>
         /// <param name="card"></param>
-        /// <param name="Floating"></param>
-        private void SetFloatingDirectly(IInCardList card, bool Floating)
+        /// <param name="floating"></param>
+        private void SetFloatingDirectly(IInCardList card, bool floating)
         {
             //顺序索引获取
-            int tempInt = card.Pivot.GetSiblingIndex();
-            card.Floating = Floating;
-            if (Floating)       //已和下层交换
+            int slotIndex = card.Pivot.GetSiblingIndex();
+            card.Floating = floating;
+            if (floating)       //已和下层交换
             {
                 // Only a raised card shows the bubble. A lowered card needs no trigger.
                 card.SetTriggerForBubble("Appear");
-                (card as Card).transform.position = _cardPivots.GetChild(1).GetChild(tempInt).position;
+                (card as Card).transform.position = _cardPivots.GetChild(1).GetChild(slotIndex).position;
             }
             else                //未和下层交换
             {
-                (card as Card).transform.position = _cardPivots.GetChild(2).GetChild(tempInt).position;
+                (card as Card).transform.position = _cardPivots.GetChild(2).GetChild(slotIndex).position;
             }
         }
 
