@@ -159,7 +159,6 @@ namespace GameMain.Battle
                 int slotIndex = card1.Pivot.GetSiblingIndex();
                 //设置新属性
                 card1.Floating = !card1.Floating;
-                //移动I
                 if (wasFloating)    //已和下层交换
                 {
                     card1.SetTriggerForBubble("Break");
@@ -191,7 +190,6 @@ namespace GameMain.Battle
                 //位置获取
                 int i = card1.Pivot.GetSiblingIndex();
                 int j = card2.Pivot.GetSiblingIndex();
-                //实现I
                 while (time < 0.8f)
                 {
                     if (card1.Floating)
@@ -213,7 +211,6 @@ namespace GameMain.Battle
                     time += Time.deltaTime;
                     yield return null;
                 }
-                //实现II
                 if(card1.Floating)
                 {
                     card1.Pivot = _cardPivots.GetChild(2).GetChild(j);
@@ -235,7 +232,6 @@ namespace GameMain.Battle
                     (card2 as Card).transform.position = _cardPivots.GetChild(2).GetChild(i).position;
                 }
             }
-            //实现III
             foreach (var card in _listContainer.GetComponentsInChildren<Card>())
             {
                 card.transform.SetSiblingIndex(card.Pivot.GetSiblingIndex());
