@@ -568,7 +568,7 @@ namespace GameMain.Battle
 
         public void BackToLevelChoose()
         {
-            SceneManager.LoadScene("LevelScene");
+            SceneManager.LoadScene(nameof(SceneName.LevelScene));
             // Destroys the level data that the bridge keeps across scene loads.
             Destroy(LevelDataBridge.Instance.data);
         }

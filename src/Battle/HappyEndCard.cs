@@ -30,8 +30,7 @@ namespace GameMain.Battle
             {
                 // A Buff with no values set. RoundTotal is never set, so it is removed at the
                 // first round end after it is added.
-                Buff buff = new Buff();
-                return buff;
+                return new Buff();
             }
         }
 
